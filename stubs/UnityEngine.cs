@@ -184,9 +184,9 @@ namespace UnityEngine
                 loading.isDone = true;
                 loading.progress = 1;
             }
-            for (var fresh = Live().Where(b => !b.awoken).ToList(); fresh.Count > 0; fresh = Live().Where(b => !b.awoken).ToList())
+            for (List<MonoBehaviour> fresh; (fresh = Live().FindAll(b => !b.awoken)).Count > 0;)
                 fresh.ForEach(b => { b.awoken = true; b.Send("Awake"); });
-            Live().Where(b => !b.started).ToList().ForEach(b => { b.started = true; b.Send("Start"); });
+            Live().FindAll(b => !b.started).ForEach(b => { b.started = true; b.Send("Start"); });
 
             time += Step * Time.timeScale;
             Time.time = (float)time;
