@@ -78,9 +78,12 @@ public class parking : MonoBehaviour
     }
     void OnTriggerExit(Collider other)
     {
-        // Leaving before the bar fills throws away the progress.
-        health.GetComponent<Image>().fillAmount = 0;
-        Background.SetActive(false);
+        // The truck leaving before the bar fills throws away the progress.
+        if (other.tag == "tresh")
+        {
+            health.GetComponent<Image>().fillAmount = 0;
+            Background.SetActive(false);
+        }
     }
 
 }
