@@ -42,8 +42,8 @@ public class GameM : MonoBehaviour
     public AudioSource BGMusic;
     public AudioSource buttontap;
     public int[] totaltask;
+    internal int completed;
     internal int remaining;
-    internal int total;
     public Text tasktext;
     void Awake()
     {
@@ -96,14 +96,14 @@ public class GameM : MonoBehaviour
             RCCCarControllerV2.obj.useAccelerometerForSteer = false;
             RCCCarControllerV2.obj.steeringWheelControl = true;
         }
-        // task() raises remaining once per finished stop, so the shown number counts down from
+        // task() raises completed once per finished stop, so the shown number counts down from
         // totaltask. For example, 5 tasks with 2 done shows 3.
-        total= totaltask[CurrentLevel-1] - remaining;
-        tasktext.text = total.ToString();
+        remaining= totaltask[CurrentLevel-1] - completed;
+        tasktext.text = remaining.ToString();
     }
     public void task()
     {
-        remaining++;
+        completed++;
     }
     void FixedUpdate()
     {
