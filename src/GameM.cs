@@ -114,8 +114,7 @@ public class GameM : MonoBehaviour
         int seconds = (int)(timer % 60);
         int minutes = (int)(timer / 60) % 60;
         int hours = (int)(timer / 3600) % 24;
-        string countDown = string.Format("{0:0}:{1:00}:{2:00}", hours, minutes, seconds);
-        countdownText.text = countDown;
+        countdownText.text = string.Format("{0:0}:{1:00}:{2:00}", hours, minutes, seconds);
        
         CountDown();
     }

@@ -17,8 +17,7 @@ public class HealthScript : MonoBehaviour
     void decreaseHealth()
     {
         CurrentHealth -= 5;
-        float calchealth = CurrentHealth / MaxHealth;
-        SetHealth(calchealth);
+        SetHealth(CurrentHealth / MaxHealth);
     }
     void SetHealth(float myhealth)
     {
