@@ -3,19 +3,19 @@ using UnityEngine.Advertisements;
 
 /// <summary>
 /// Made in the Splash scene and kept across scene loads. GameM, Mainmenu and levelSelection reach
-/// it through instence.
+/// it through instance.
 /// </summary>
 public class AdManager : MonoBehaviour
 {
-    public static AdManager instence;
+    public static AdManager instance;
     public string gameId = "0000000";
     public bool testMode = true;
 
     void Awake()
     {
-        if (instence == null)
+        if (instance == null)
         {
-            instence = this;
+            instance = this;
             DontDestroyOnLoad(gameObject);
         }
     }

@@ -47,7 +47,7 @@ public class GameM : MonoBehaviour
     public Text tasktext;
     void Awake()
     {
-        AdManager.instence.InitialAds();
+        AdManager.instance.InitialAds();
         if (instance == null)
         {
             instance = this;
@@ -120,7 +120,7 @@ public class GameM : MonoBehaviour
     }
     public void LevelComplete()
     {
-        AdManager.instence.ShowInterstitial();
+        AdManager.instance.ShowInterstitial();
         Debug.Log("this is value of level  :" + PlayerPrefs.GetInt("UnlockLevel"));
         levelComplete.SetActive(true);
         // Only finishing the highest unlocked level unlocks the next one. With UnlockLevel 3,
@@ -146,7 +146,7 @@ public class GameM : MonoBehaviour
     }
     public void restart()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         BGMusic.Play();
         LoadingPanel.SetActive(true);
         // The level number in prefs is unchanged, so the same level reloads.
@@ -155,7 +155,7 @@ public class GameM : MonoBehaviour
     }
    public void Next()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         buttontap.Play();
         LoadingPanel.SetActive(true);
         // This returns to LevelSelection, where the next level's button is enabled if
@@ -164,7 +164,7 @@ public class GameM : MonoBehaviour
     }
     public void Back()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         Time.timeScale = 1.0f;
         buttontap.Play();
         LoadingPanel.SetActive(true);
@@ -179,7 +179,7 @@ public class GameM : MonoBehaviour
     }
     public void Homebtn()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         buttontap.Play();
         LoadingPanel.SetActive(true);
         StartCoroutine("LoadScene3");
@@ -197,7 +197,7 @@ public class GameM : MonoBehaviour
     }
     public void LevelFailMethod()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         BGMusic.Stop();
         levelFail.SetActive(true);
         Time.timeScale = 0;
@@ -210,7 +210,7 @@ public class GameM : MonoBehaviour
     }
     public  void Paused()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         Pause = !Pause;
         if (Pause)
         {

@@ -21,7 +21,7 @@ public class Mainmenu : MonoBehaviour
     {
         BGMusic.Play();
         Time.timeScale = 1;
-        AdManager.instence.InitialAds();
+        AdManager.instance.InitialAds();
 
         // Keys that were never saved read as 0, so both sliders start at zero on first launch.
         MusicSlider.value = PlayerPrefs.GetFloat("Music");
@@ -57,20 +57,20 @@ public class Mainmenu : MonoBehaviour
     public void playgame()
     {
        buttontap.Play();
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
       LoadingPanel.SetActive(true);
         StartCoroutine("LoadScene");
     }
     public void backmethod()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         optionpanel.SetActive(false);
    
     }
  public void settingbtn()
     {
         buttontap.Play();
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         optionpanel.SetActive(true);
     }
     public void RateUs()

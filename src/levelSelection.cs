@@ -18,7 +18,7 @@ public class levelSelection : MonoBehaviour
     void Start()
     {
         BGMusic.Play();
-        AdManager.instence.InitialAds();
+        AdManager.instance.InitialAds();
         // If no volume was saved yet, GetFloat returns 0 and both sources play silent.
         BGMusic.volume = PlayerPrefs.GetFloat("Music");
         buttontap.volume = PlayerPrefs.GetFloat("Sound");
@@ -46,7 +46,7 @@ public class levelSelection : MonoBehaviour
     }
     public void Select1(int value)
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         // value must be 1-based, because GameM subtracts one when indexing its level arrays.
         PlayerPrefs.SetInt("Level", value);
         LoadingPanel.SetActive(true);
@@ -54,7 +54,7 @@ public class levelSelection : MonoBehaviour
     }
     public void Back()
     {
-        AdManager.instence.ShowUnityAd();
+        AdManager.instance.ShowUnityAd();
         buttontap.Play();
         LoadingPanel.SetActive(true);
         StartCoroutine("LoadScene2");
